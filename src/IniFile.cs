@@ -1,0 +1,45 @@
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace DLATest
+{
+    public class IniFile
+    {
+        private readonly string _iniFileName;
+
+        public IniFile(string iniFileName) // Constructor
+        {
+            _iniFileName = iniFileName;
+        }
+
+        [DllImport("kernel32.dll", EntryPoint = "GetPrivateProfileInt")]
+        private static extern int GetPrivateProfileInt(string sectionName, string keyName, int defaultVal, string fileName);
+
+        public int IniReadIntegerValue(string section, string key, int defaultValue)
+        {
+            // If the key is missing or not numeric, defaultValue is returned.
+            return GetPrivateProfileInt(section, key, defaultValue, _iniFileName);
+        }
+
+        [DllImport("kernel32.dll", EntryPoint = "GetPrivateProfileString")]
+        private static extern int GetPrivateProfileString(string sectionName, string keyName, string defaultVal, StringBuilder returnedString, int nSize, string fileName);
+
+        public string IniReadStringValue(string section, string key, string defaultValue)
+        {
+            int n = 256;
+            StringBuilder returnedString = new StringBuilder(n);
+            int q = GetPrivateProfileString(section, key, defaultValue, returnedString, n, _iniFileName);
+
+            // A truncated result returns nSize - 1, so the buffer doubles (256, 512, 1024 and so
+            // on) until the value fits.
+            while (q + 1 == n)
+            {
+                n = n * 2;
+                returnedString = new StringBuilder(n);
+                q = GetPrivateProfileString(section, key, defaultValue, returnedString, n, _iniFileName);
+            }
+
+            return returnedString.ToString();
+        }
+    }
+}
