@@ -98,6 +98,7 @@ namespace DLATest
                     listViewItem.SubItems[subItem].Text = text;
 
                     listViewItem.SubItems[subItem].ForeColor = foreColor;
+                    listViewItem.SubItems[subItem].Tag = tooltipText;
                 }
             }
         }
@@ -159,6 +160,12 @@ namespace DLATest
 
         private void protocolInfoListView_MouseMove( object sender, MouseEventArgs e )
         {
+            ListViewItem.ListViewSubItem subItem = this.protocolInfoListView.HitTest( e.Location ).SubItem;
+            string tooltipText = subItem != null ? subItem.Tag as string : null;
+            if ( this.toolTip1.GetToolTip( this.protocolInfoListView ) != ( tooltipText ?? string.Empty ) )
+            {
+                this.toolTip1.SetToolTip( this.protocolInfoListView, tooltipText );
+            }
         }
 
         #endregion
