@@ -3,8 +3,10 @@
 ADAPTERS = DLAWIR32 DLAUSB32 NORCAN32
 PRELOAD = LD_PRELOAD=$(CURDIR)/stubs/kernel32.so
 
+XUNIT = $(shell dotnet nuget locals global-packages --list | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+
 build: stubs/kernel32.so stubs/rp1210.so $(ADAPTERS:%=stubs/windows/System32/%.dll)
-	dotnet build src
+	dotnet build tests
 
 stubs/kernel32.so: stubs/kernel32.c
 	gcc -Wall -shared -fPIC -o $@ $< -ldl
@@ -15,7 +17,10 @@ stubs/rp1210.so: stubs/rp1210.c
 stubs/windows/System32/%.dll: stubs/rp1210.so
 	mkdir -p $(@D) && cp $< $@
 
+test: build
+	xvfb-run -a env $(PRELOAD) mono $(XUNIT) tests/bin/Debug/net48/DLATest.Tests.dll -parallel none
+
 run: build
 	WINDIR=$(CURDIR)/stubs/windows $(PRELOAD) mono src/bin/Debug/net48/DLATest.exe
 
-.PHONY: build run
+.PHONY: build test run
