@@ -3,7 +3,7 @@
 ADAPTERS = DLAWIR32 DLAUSB32 NORCAN32
 PRELOAD = LD_PRELOAD=$(CURDIR)/stubs/kernel32.so
 
-XUNIT = $(shell dotnet nuget locals global-packages --list | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+XUNIT = $(shell dotnet nuget locals global-packages --list | sed -n 's/^global-packages: //p')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 
 build: stubs/kernel32.so stubs/rp1210.so $(ADAPTERS:%=stubs/windows/System32/%.dll)
 	dotnet build tests
