@@ -6,7 +6,7 @@ PRELOAD = LD_PRELOAD=$(CURDIR)/stubs/kernel32.so
 XUNIT = $(shell dotnet nuget locals global-packages --list | sed -n 's/^global-packages: //p')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 
 build: stubs/kernel32.so stubs/rp1210.so $(ADAPTERS:%=stubs/windows/System32/%.dll)
-	dotnet build tests
+	dotnet build src
 
 stubs/kernel32.so: stubs/kernel32.c
 	gcc -Wall -shared -fPIC -o $@ $< -ldl
@@ -18,6 +18,7 @@ stubs/windows/System32/%.dll: stubs/rp1210.so
 	mkdir -p $(@D) && cp $< $@
 
 test: build
+	dotnet build tests
 	xvfb-run -a env $(PRELOAD) mono $(XUNIT) tests/bin/Debug/net48/DLATest.Tests.dll -parallel none
 
 run: build
