@@ -246,9 +246,7 @@ namespace DLATest
                                     !connectionSpeed.ToLower().Contains("failed"))
                                 {
                                     runTest = false;
-                                    // Column 2 holds status, 3 speed and 4 traffic, matching what
-                                    // RunTest writes.
-                                    diuc.UpdateListView(test, 2, "Skipped - CAN3 present", Color.Black, string.Empty);
+                                    diuc.UpdateListView(test, DeviceInfoUserControl.ConnectionColumnIndex, "Skipped - CAN3 present", Color.Black, string.Empty);
                                 }
                                 if (runTest)
                                 {
@@ -263,7 +261,7 @@ namespace DLATest
                             {
                                 // After a cancel the loop keeps going so every remaining row, on
                                 // every adapter, shows Canceled.
-                                diuc.UpdateListView(test, 4, "Canceled", Color.Black, string.Empty);
+                                diuc.UpdateListView(test, DeviceInfoUserControl.TrafficColumnIndex, "Canceled", Color.Black, string.Empty);
                             }
                         }
                     }
@@ -338,7 +336,7 @@ namespace DLATest
                 }
                 catch
                 {
-                    diuc.UpdateListView(test, 2, "Not Installed", Color.Red, string.Empty);
+                    diuc.UpdateListView(test, DeviceInfoUserControl.ConnectionColumnIndex, "Not Installed", Color.Red, string.Empty);
                     return;
                 }
 
@@ -405,29 +403,29 @@ namespace DLATest
                     }
                     // TestThread reads this back after channel 3 to decide the J1708 skip.
                     test.ConnectionSpeed = speed;
-                    diuc.UpdateListView(test, 2, symbol, symbolColor, string.Empty);
-                    diuc.UpdateListView(test, 3, speed, speedColor, string.Empty);
+                    diuc.UpdateListView(test, DeviceInfoUserControl.ConnectionColumnIndex, symbol, symbolColor, string.Empty);
+                    diuc.UpdateListView(test, DeviceInfoUserControl.SpeedColumnIndex, speed, speedColor, string.Empty);
 
                     // A false result after a cancel is shown as Canceled rather than No.
                     if (CheckTraffic(rp1210, test.TrafficCheckDuration))
                     {
-                        diuc.UpdateListView(test, 4, "Yes", Color.Green, string.Empty);
+                        diuc.UpdateListView(test, DeviceInfoUserControl.TrafficColumnIndex, "Yes", Color.Green, string.Empty);
                     }
                     else if (!_stopEvent.WaitOne(0, false))
                     {
-                        diuc.UpdateListView(test, 4, "No", Color.Red, string.Empty);
+                        diuc.UpdateListView(test, DeviceInfoUserControl.TrafficColumnIndex, "No", Color.Red, string.Empty);
                     }
                     else
                     {
-                        diuc.UpdateListView(test, 4, "Canceled", Color.Black, string.Empty);
+                        diuc.UpdateListView(test, DeviceInfoUserControl.TrafficColumnIndex, "Canceled", Color.Black, string.Empty);
                     }
                 }
                 else
                 {
                     var error = rp1210.GetErrorMessage(result);
                     // The error text also becomes the tooltip on both cells.
-                    diuc.UpdateListView(test, 2, string.Format("No ({0}) {1}", result, error), Color.Red, error);
-                    diuc.UpdateListView(test, 4, "--", Color.Red, error);
+                    diuc.UpdateListView(test, DeviceInfoUserControl.ConnectionColumnIndex, string.Format("No ({0}) {1}", result, error), Color.Red, error);
+                    diuc.UpdateListView(test, DeviceInfoUserControl.TrafficColumnIndex, "--", Color.Red, error);
                 }
             }
             catch
