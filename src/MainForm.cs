@@ -346,14 +346,14 @@ namespace DLATest
                 if (result >= 0 && result <= 127)
                 {
                     // Get the device details
-                    var dllVersion = string.Empty;
                     var apiVersion = string.Empty;
+                    var dllVersion = string.Empty;
                     var firmwareVersion = string.Empty;
-                    result = rp1210.ReadDetailedVersion(ref dllVersion, ref apiVersion, ref firmwareVersion);
+                    result = rp1210.ReadDetailedVersion(ref apiVersion, ref dllVersion, ref firmwareVersion);
                     // Version details are shown only when the read returns 0.
                     if (result == 0x00)
                     {
-                        diuc.UpdateDeviceVersionInfo(dllVersion, apiVersion, firmwareVersion);
+                        diuc.UpdateDeviceVersionInfo(apiVersion, dllVersion, firmwareVersion);
                     }
 
                     // Get the connection speed
