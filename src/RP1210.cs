@@ -18,7 +18,7 @@ namespace DLATest
     {
 
         // Private class stuff...
-        private IntPtr _dllModule = (IntPtr)0;
+        private IntPtr _dllModule = IntPtr.Zero;
 
         /// <summary>
         /// A negative id means no client is connected. ReadMessage, SendCommand, Disconnect and
@@ -111,7 +111,7 @@ namespace DLATest
             // sort that out for themselves if necessary.
             // 
             _dllModule = LoadLibrary(adapter + ".dll");
-            if (_dllModule == (IntPtr)0)
+            if (_dllModule == IntPtr.Zero)
             {
                 throw new ApplicationException("Unable to load adapter DLL.");
             }
@@ -126,43 +126,43 @@ namespace DLATest
 
                     // Let's try and identify the DLL hasn't let us down and has all the necessary function exports... 
                     procAddress = GetProcAddress(_dllModule, "RP1210_ClientConnect");
-                    if (procAddress == (IntPtr)0)
+                    if (procAddress == IntPtr.Zero)
                         throw new ApplicationException("Unable to load adapter DLL.");
                     _connect = (ClientConnectProc)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(ClientConnectProc));
 
                     procAddress = GetProcAddress(_dllModule, "RP1210_ClientDisconnect");
-                    if (procAddress == (IntPtr)0)
+                    if (procAddress == IntPtr.Zero)
                         throw new ApplicationException("Unable to load adapter DLL.");
                     _disconnect = (DisconnectProc)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(DisconnectProc));
 
                     procAddress = GetProcAddress(_dllModule, "RP1210_SendMessage");
-                    if (procAddress == (IntPtr)0)
+                    if (procAddress == IntPtr.Zero)
                         throw new ApplicationException("Unable to load adapter DLL.");
                     _sendMessage = (SendMessageProc)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(SendMessageProc));
 
                     procAddress = GetProcAddress(_dllModule, "RP1210_ReadMessage");
-                    if (procAddress == (IntPtr)0)
+                    if (procAddress == IntPtr.Zero)
                         throw new ApplicationException("Unable to load adapter DLL.");
                     _readMessage = (ReadMessageProc)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(ReadMessageProc));
 
                     procAddress = GetProcAddress(_dllModule, "RP1210_SendCommand");
-                    if (procAddress == (IntPtr)0)
+                    if (procAddress == IntPtr.Zero)
                         throw new ApplicationException("Unable to load adapter DLL.");
                     _sendCommand = (SendCommandProc)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(SendCommandProc));
 
                     procAddress = GetProcAddress(_dllModule, "RP1210_GetErrorMsg");
-                    if (procAddress == (IntPtr)0)
+                    if (procAddress == IntPtr.Zero)
                         throw new ApplicationException("Unable to load adapter DLL.");
                     else
                         _getErrorMessage = (GetErrorMessageProc)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(GetErrorMessageProc));
 
                     procAddress = GetProcAddress(_dllModule, "RP1210_GetHardwareStatus");
-                    if (procAddress == (IntPtr)0)
+                    if (procAddress == IntPtr.Zero)
                         throw new ApplicationException("Unable to load adapter DLL.");
                     _getHardwareStatus = (GetHardwareStatusProc)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(GetHardwareStatusProc));
 
                     procAddress = GetProcAddress(_dllModule, "RP1210_ReadDetailedVersion");
-                    if (procAddress == (IntPtr)0)
+                    if (procAddress == IntPtr.Zero)
                         throw new ApplicationException("Unable to load adapter DLL.");
                     _readDetailedVersion = (ReadDetailedVersionProc)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(ReadDetailedVersionProc));
                 }
@@ -187,9 +187,9 @@ namespace DLATest
             _clientId = _connect(IntPtr.Zero,
                 deviceId,
                 protocol,
-                (int)2 * 1024,
-                (int)2 * 1024,
-                (short)0);
+                2 * 1024,
+                2 * 1024,
+                0);
 
             return _clientId;
         }
@@ -232,7 +232,7 @@ namespace DLATest
             byte[] empty = new byte[1];
             // A one-byte array is passed with size 0, so the DLL gets a valid pointer but no
             // payload.
-            return (SendCommand((short)3, ref empty, 0));
+            return (SendCommand(3, ref empty, 0));
         }
 
         public short SetAllFilterStatesToDiscard()
@@ -240,7 +240,7 @@ namespace DLATest
             // All messages will be discarded until specifically allowed by use of the Set Message Filtering For J1939 command(s)
             byte[] empty = new byte[1];
             // Same empty-payload form as the pass command, with command number 17.
-            return (SendCommand((short)17, ref empty, 0));
+            return (SendCommand(17, ref empty, 0));
         }
 
         public string GetConnectionSpeed()
@@ -252,7 +252,7 @@ namespace DLATest
 
             // Any nonzero result leaves "Failed", including the -1 returned when no client is
             // connected.
-            short ret = SendCommand((short)45,
+            short ret = SendCommand(45,
                     ref buffer,
                     Convert.ToInt16(buffer.Length));
             // NUL padding is trimmed from both ends. A 6-character value followed by 11 NULs in
@@ -315,7 +315,7 @@ namespace DLATest
                 errorDescription = new string(' ', 256);
                 StringBuilder sb = new StringBuilder(errorDescription);
                 if (_getErrorMessage(errorCode,
-                    sb) == (short)0)
+                    sb) == 0)
                 {
                     errorDescription = sb.ToString();
                 }
@@ -330,10 +330,10 @@ namespace DLATest
         /// </summary>
         public void Dispose()
         {
-            if (_dllModule != (IntPtr)0)
+            if (_dllModule != IntPtr.Zero)
             {
                 FreeLibrary(_dllModule);
-                _dllModule = (IntPtr)0;
+                _dllModule = IntPtr.Zero;
             }
         }
 
