@@ -116,8 +116,8 @@ namespace DLATest
             {
                 // The name label autosizes, so the version text is placed 3 pixels past its right
                 // edge. With Left 8 and Width 102, X becomes 113.
-                Rectangle deviceNameLabelEndPoint = this.deviceNameLabel.Bounds;
-                this.versionLabel.SetBounds( deviceNameLabelEndPoint.Left + deviceNameLabelEndPoint.Width + 3, this.versionLabel.Bounds.Y, this.versionLabel.Bounds.Width, this.versionLabel.Bounds.Height );
+                Rectangle deviceNameLabelBounds = this.deviceNameLabel.Bounds;
+                this.versionLabel.SetBounds( deviceNameLabelBounds.Left + deviceNameLabelBounds.Width + 3, this.versionLabel.Bounds.Y, this.versionLabel.Bounds.Width, this.versionLabel.Bounds.Height );
 
                 this.versionLabel.Text = string.Format( "Version {0} / Firmware {1}", dllVersion, firmwareVersion );
                 this.versionLabel.Visible = true;

@@ -26,17 +26,17 @@ namespace DLATest
 
         public string IniReadStringValue(string section, string key, string defaultValue)
         {
-            int n = 256;
-            StringBuilder returnedString = new StringBuilder(n);
-            int q = GetPrivateProfileString(section, key, defaultValue, returnedString, n, _iniFileName);
+            int bufferSize = 256;
+            StringBuilder returnedString = new StringBuilder(bufferSize);
+            int length = GetPrivateProfileString(section, key, defaultValue, returnedString, bufferSize, _iniFileName);
 
             // A truncated result returns nSize - 1, so the buffer doubles (256, 512, 1024 and so
             // on) until the value fits.
-            while (q + 1 == n)
+            while (length + 1 == bufferSize)
             {
-                n = n * 2;
-                returnedString = new StringBuilder(n);
-                q = GetPrivateProfileString(section, key, defaultValue, returnedString, n, _iniFileName);
+                bufferSize = bufferSize * 2;
+                returnedString = new StringBuilder(bufferSize);
+                length = GetPrivateProfileString(section, key, defaultValue, returnedString, bufferSize, _iniFileName);
             }
 
             return returnedString.ToString();
