@@ -169,6 +169,7 @@ namespace DLATest
                 catch (ApplicationException)
                 {
                     FreeLibrary(_dllModule);
+                    _dllModule = IntPtr.Zero;
                     // A bare throw keeps the original stack trace.
                     throw;
                 }

@@ -1,5 +1,8 @@
+using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace DLATest.Tests
@@ -65,18 +68,37 @@ namespace DLATest.Tests
             }
         }
 
+        [DllImport("libdl.so.2")]
+        private static extern IntPtr dlopen(string file, int mode);
+
+        [DllImport("libdl.so.2")]
+        private static extern int dlclose(IntPtr handle);
+
+        /// <summary>
+        /// The test holds the library loaded itself, so freeing it once too often unloads it.
+        /// </summary>
         [Fact]
-        public void AnAdapterLibraryWithoutTheRP1210ExportsIsNotInstalled()
+        public void AnAdapterLibraryWithoutTheRP1210ExportsIsNotInstalledAndFreedOnlyOnce()
         {
             using (var windows = new TestWindows("NORTDA32"))
             {
                 windows.Install("NORTDA32", string.Empty, "kernel32.so");
+                var library = Path.Combine(Environment.GetEnvironmentVariable("WINDIR"), "System32", "NORTDA32.dll");
+                const int now = 2, noLoad = 4;
+                var held = dlopen(library, now);
                 using (var form = Ui.Start())
                 {
                     Ui.RunTests(form);
 
                     Assert.Equal(new[] { "PLC|USB|Not Installed||" }, Ui.Rows(Ui.Adapters(form)[0]));
                 }
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+
+                var stillLoaded = dlopen(library, now | noLoad);
+                Assert.NotEqual(IntPtr.Zero, stillLoaded);
+                dlclose(stillLoaded);
+                dlclose(held);
             }
         }
 
