@@ -312,6 +312,7 @@ namespace DLATest
                 // portTimer is never set, so this is a 1 ms pause between reads.
                 portTimer.WaitOne(1, false);
             }
+            portTimer.Dispose();
 
             rp1210.SetAllFilterStatesToDiscard();
 
