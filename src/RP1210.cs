@@ -222,7 +222,9 @@ namespace DLATest
         {
             if (_clientId >= 0)
             {
-                return _disconnect(_clientId);
+                short result = _disconnect(_clientId);
+                _clientId = -1;
+                return result;
             }
             return -1;
         }
