@@ -315,8 +315,7 @@ namespace DLATest
 
             if (_getErrorMessage != null)
             {
-                errorDescription = new string(' ', 256);
-                StringBuilder sb = new StringBuilder(errorDescription);
+                StringBuilder sb = new StringBuilder(new string(' ', 256));
                 if (_getErrorMessage(errorCode,
                     sb) == 0)
                 {
